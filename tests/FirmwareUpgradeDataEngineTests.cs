@@ -6,8 +6,7 @@ namespace Galmeria.Phoenix.BusinessLogic.FirmwareUpgradeDataEngineInterface
 {
 	public class FirmwareUpgradeDataEngineTests : IAsyncLifetime, IUpdatePackageInfoCallbacks<UpdatePackageIdentificationData>
 	{
-		private const string Packages = "../../../../stubs/packages";
-		private readonly WebApplication cloud = FirmwareCloud.Build(new[] { "--urls", "http://127.0.0.1:0", "--packages", Packages });
+		private readonly WebApplication cloud = FirmwareCloud.Build(new[] { "--urls", "http://127.0.0.1:0", "--packages", "../../../../stubs/packages" });
 		private readonly TaskCompletionSource<(CloudResponseStatus, string)> reported = new();
 		private FirmwareUpgradeDataEngine engine;
 
@@ -34,7 +33,7 @@ namespace Galmeria.Phoenix.BusinessLogic.FirmwareUpgradeDataEngineInterface
 		[Fact]
 		public async Task RequestAvailableUpdatePackage()
 		{
-			Assert.Equal(File.ReadAllBytes(Packages + "/RobotArm/1.10.0.zip"), (await engine.RequestAvailableUpdatePackage(Arm("1.9.0"))).Result.ZipData);
+			Assert.Equal(File.ReadAllBytes("../../../../stubs/packages/RobotArm/1.10.0.zip"), (await engine.RequestAvailableUpdatePackage(Arm("1.9.0"))).Result.ZipData);
 			Assert.Equal(CloudResponseStatus.NotFound, (await engine.RequestAvailableUpdatePackage(Arm("1.10.0"))).ResponseStatus);
 		}
 
@@ -42,7 +41,7 @@ namespace Galmeria.Phoenix.BusinessLogic.FirmwareUpgradeDataEngineInterface
 		public async Task GetAvailableUpdatePackageInfo()
 		{
 			engine.GetAvailableUpdatePackageInfo(Arm("1.0"), this);
-			Assert.Equal((CloudResponseStatus.Success, "1.10.0"), await reported.Task);
+			Assert.Equal((CloudResponseStatus.Success, "1.10.0"), await reported.Task.WaitAsync(TimeSpan.FromSeconds(9)));
 		}
 
 		[Fact]
